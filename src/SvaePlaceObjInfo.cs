@@ -1,0 +1,21 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Plain data component; its public objects and textures are serialized by Unity.
+/// </summary>
+public class SvaePlaceObjInfo : MonoBehaviour
+{
+	public GameObject obj1;
+
+	public GameObject obj2;
+
+	public GameObject obj3;
+
+	public Texture tex1;
+
+	public Texture tex2;
+
+	// Token: 0x04002DB3 RID: 11699
+	public Texture tex3;
+}

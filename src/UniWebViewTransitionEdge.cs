@@ -1,0 +1,7 @@
+public enum UniWebViewTransitionEdge
+{
+	/// <summary>
+	/// None is 0, so an unset field of this type means no transition edge.
+	/// </summary>
+	None, Top, Left, Bottom, Right
+}

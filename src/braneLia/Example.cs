@@ -1,0 +1,7 @@
+namespace braneLia {
+    /// <summary>
+    /// Has no members, so creating it does nothing.
+    /// </summary>
+    public class Example {
+    }
+}
