@@ -12,7 +12,7 @@ namespace braneLia
 		MainMono Com;
 		List<GameObject> m_listObj;
 
-		public void ShowEffect(string name,Vector3 pos,Vector3 rota, Transform parent)
+		public void ShowEffect(string name,Vector3 pos,Vector3 rota, Transform parent = null)
 		{
 			__ShowEffect(name, pos, rota, parent);
 		}

@@ -2,10 +2,8 @@ using UnityEngine.UI;
 using UnityEngine;
 using DG.Tweening;
 using System.Collections.Generic;
-using UnityEngine.UI.Extensions;
 using welvabex;
 using System;
-using Spine.Unity;
 //开始游戏界面
 namespace braneLia{
 public class PanelGameSelect:BasePanel

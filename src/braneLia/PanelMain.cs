@@ -1,14 +1,8 @@
-using LORRALIA.FM.IntroPart;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using welvabex;
-using LORRALIA.FM;
-using LORRALIA.FM.SaveAreaPart;
-using braneLia.House;
-using LORRALIA.FM.BaseTools;
-using consts;
 using UnityEngine.Networking;
 
 namespace braneLia
@@ -66,7 +60,7 @@ namespace braneLia
 
         public PanelMain()
         {
-            ABpath = "Panel/PanelMain";
+            ABpath("Panel/PanelMain");
         }
 
         IPromoteAppData iPromoteAppData_1;
@@ -362,7 +356,8 @@ namespace braneLia
             Transform tran = __CreateHouse(index);
             MainManager.Instance.SavePictrue(guan);
             MainManager.Instance.DestroyObj(tran.gameObject);
-            __GetCurPagePicture(index + 1);
+            if (index < 6)
+                __GetCurPagePicture(index + 1);
         }
 
         Transform __CreateHouse(int index)

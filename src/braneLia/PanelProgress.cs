@@ -1,9 +1,8 @@
-using LORRALIA.FM.IntroPart;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using consts;
+using welvabex;
 
 namespace braneLia
 {
@@ -26,7 +25,7 @@ namespace braneLia
         List<SaveSelectColorBtn> listBtn;
         public PanelProgress()
         {
-            ABpath = "Panel/PanelProgress";
+            ABpath("Panel/PanelProgress");
         }
 
         public void SetProgress(float fl)

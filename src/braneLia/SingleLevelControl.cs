@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using proHouseV2;
 using Random = UnityEngine.Random;
 
 namespace braneLia
@@ -117,7 +116,7 @@ namespace braneLia
             // and never for beginners.
             if (Random.Range(0, 100) < 50 && !MainManager.Instance.GetIsBeginner())
             {
-                welvabex.LyAds.openAd(proHouseV2.Singleton<Const>.Instance.AdList[3]);
+                welvabex.LyAds.openAd(Singleton<Const>.Instance.AdList[3]);
             }
 
             // Sound 4 plays at 90% progress or more, except for furniture placement.
@@ -283,8 +282,8 @@ namespace braneLia
                     UIManager.Instance.ShowPanel<PanelProgress>();
                     UIManager.Instance.HidePanel<PanelGameSelect>();
                     m_camHandle.SetCamera(data);
-                    proHouseV2.MainManager.Instance.PlaceObjSwitch(false);
-                    proHouseV2.MainManager.Instance.ClearObjSwitch(false);
+                    MainManager.Instance.PlaceObjSwitch(false);
+                    MainManager.Instance.ClearObjSwitch(false);
                 }
             }
         }
@@ -296,7 +295,7 @@ namespace braneLia
             // did not start this task.
             if (MainManager.Instance.GetCurHandleType() == HandleType.ClearObj)
             {
-                proHouseV2.MainManager.Instance.ShowEffect("cdai_xiao");
+                MainManager.Instance.ShowEffect("cdai_xiao");
                 __GameComplete();
                 // This puts back the parts that __BrushObjHouseAnim moved. __GameComplete has
                 // already reset the handle type to Nont.
@@ -324,7 +323,7 @@ namespace braneLia
         {
             if (MainManager.Instance.GetCurHandleType() == HandleType.ClearGround2)
             {
-                proHouseV2.MainManager.Instance.ShowEffect("cdai", new Vector3(0, -4.27f, 0), new Vector3(-90, 0, 0));
+                MainManager.Instance.ShowEffect("cdai", new Vector3(0, -4.27f, 0), new Vector3(-90, 0, 0));
                 __GameComplete();
             }
             else
@@ -345,7 +344,7 @@ namespace braneLia
         {
             if (MainManager.Instance.GetCurHandleType() == HandleType.RepairStep3)
             {
-                proHouseV2.MainManager.Instance.ShowEffect("cdai", new Vector3(0, -4.27f, 0), new Vector3(-90, 0, 0));
+                MainManager.Instance.ShowEffect("cdai", new Vector3(0, -4.27f, 0), new Vector3(-90, 0, 0));
                 __GameComplete();
             }
             else
@@ -358,7 +357,7 @@ namespace braneLia
         {
             if (MainManager.Instance.GetCurHandleType() == HandleType.Window2)
             {
-                proHouseV2.MainManager.Instance.ShowEffect("cdai", new Vector3(0, -4.27f, 0), new Vector3(-90, 0, 0));
+                MainManager.Instance.ShowEffect("cdai", new Vector3(0, -4.27f, 0), new Vector3(-90, 0, 0));
                 __GameComplete();
             }
             else
@@ -377,8 +376,8 @@ namespace braneLia
             UIManager.Instance.HidePanel<PanelProgress>();
             UIManager.Instance.ShowPanel<PanelGameSelect>();
             MainManager.Instance.SetCurHandleType(HandleType.Nont);
-            proHouseV2.MainManager.Instance.PlaceObjSwitch(true);
-            proHouseV2.MainManager.Instance.ClearObjSwitch(true);
+            MainManager.Instance.PlaceObjSwitch(true);
+            MainManager.Instance.ClearObjSwitch(true);
             UIManager.Instance.ShowPingJia();
         }
 
@@ -389,7 +388,7 @@ namespace braneLia
         /// </summary>
         private void __BrushObjHouseAnim(BeginGame data)
         {
-            Transform mHouse = proHouseV2.MainManager.Instance.GetHouse();
+            Transform mHouse = MainManager.Instance.GetHouse();
             Transform mWallType1 = mHouse.Find("Wall1");
             Transform mWallType2 = mHouse.Find("Wall2");
             Transform mBrushObject = mHouse.Find("BrushObj");
@@ -412,7 +411,7 @@ namespace braneLia
 
         private void __BrushObjHouseAnim2()
         {
-            Transform mHouse = proHouseV2.MainManager.Instance.GetHouse();
+            Transform mHouse = MainManager.Instance.GetHouse();
             Transform mWallType1 = mHouse.Find("Wall1");
             Transform mWallType2 = mHouse.Find("Wall2");
             Transform mBrushObject = mHouse.Find("BrushObj");
@@ -442,9 +441,9 @@ namespace braneLia
             {
                 MainManager.Instance.SaveWinPictrue();
                 UIManager.Instance.ShowComPingJia();
-                proHouseV2.MainManager.Instance.ShowEffect("cdai", new Vector3(0, -4.27f, 0), new Vector3(-90, 0, 0));
+                MainManager.Instance.ShowEffect("cdai", new Vector3(0, -4.27f, 0), new Vector3(-90, 0, 0));
 
-                proHouseV2.MainManager.Instance.PlayAudio(5, false);
+                MainManager.Instance.PlayAudio(5, false);
             });
             MainManager.Instance.DelayCall(5, () =>
             {

@@ -211,6 +211,15 @@ namespace braneLia
 			return null;
 		}
     }
+    /// <summary>
+    /// 音效序号,对应AudioHandle的音效表
+    /// </summary>
+    public class AudioType
+    {
+		public const int ClearFlower = 0;
+		public const int Shuihua = 2;
+		public const int Music_game = 9;
+    }
     #endregion
 
     #region 存储音效

@@ -29,7 +29,7 @@ namespace braneLia
         /// <summary>
         /// 主菜单第几页
         /// </summary>
-        public int MainPage = 1;
+        public int MainPage = 0;
 
         /// <summary>
         /// 出售数据之前的积累
