@@ -12,6 +12,8 @@ public class UniWebView : MonoBehaviour
 
     public string url;
     public bool toolBarShow;
+    // For tests: a device without network, where pages other than file:// fail to load.
+    public bool offline;
 
     public void Load()
     {
@@ -28,7 +30,7 @@ public class UniWebView : MonoBehaviour
         }
         else
         {
-            Loaded(url != null, url != null ? null : "No url");
+            Loaded(url != null && !offline, url == null ? "No url" : offline ? "Offline: " + url : null);
         }
     }
 

@@ -51,7 +51,12 @@ namespace UnityEngine
 
         public Transform parent { get => parentT; set => SetParent(value); }
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
+        // Objects made from a blank prefab create the missing children.
+        public Transform GetChild(int index)
+        {
+            while (index >= children.Count && gameObject.fillsIn) new GameObject("Child" + children.Count, true, true).transform.Attach(this);
+            return children[index];
+        }
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
         // Unity's default: the world pose stays as it was.
