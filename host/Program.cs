@@ -36,9 +36,9 @@ public static class Program
             {
                 Command(words);
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            catch (Exception e)
             {
-                Console.WriteLine("? " + line + "  (" + Help + ")");
+                Console.WriteLine("? " + line + ": " + e.Message + "  (" + Help + ")");
             }
         }
         return 0;
