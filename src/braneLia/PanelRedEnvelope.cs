@@ -45,9 +45,13 @@ namespace braneLia
                     UIManager.Instance.ShowPanel<PanelWin>();                    
                 }
             });
-            // The close button starts hidden. Nothing shown here turns it back on, so that is left
-            // to the prefab or to unshown code.
+            // The close button starts hidden and shows after 2 seconds, so the envelope is seen
+            // before the player may leave it.
             closeBtn.gameObject.SetActive(false);
+            MainManager.Instance.DelayCall(2f, () =>
+            {
+                closeBtn.gameObject.SetActive(true);
+            });
             if (PlayerPrefs.GetInt("HongBao_isGame") == 0)
             {
                 tips1.gameObject.SetActive(true);

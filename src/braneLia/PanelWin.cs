@@ -132,6 +132,7 @@ namespace braneLia
             m_tranGreatBeginner.gameObject.SetActive(MainManager.Instance.GetIsBeginner());
 
             m_intCurBuyer = 1;
+            __RefreshNun();
             __RandomBuyer();
 
             __CountExp();
