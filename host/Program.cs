@@ -116,7 +116,7 @@ public static class Program
         List<Selectable> list = Selectables();
         for (int i = 0; i < list.Count; i++)
         {
-            string state = list[i] is Toggle t ? (t.isOn ? " [on]" : " [off]") : "";
+            string state = (list[i] is Toggle t ? (t.isOn ? " [on]" : " [off]") : "") + (list[i].enabled && list[i].interactable ? "" : " (not reachable)");
             Console.WriteLine("  [" + (i + 1) + "] " + (list[i] is Button ? "button " : "toggle ") + PathOf(list[i].transform) + state);
         }
         foreach (Slider s in Player.SceneComponents<Slider>())
