@@ -127,18 +127,22 @@ namespace UnityEngine
                     dest.pixels[y * dest.width + x] = source.Sample((x + 0.5f) / dest.width, (y + 0.5f) / dest.height);
         }
 
-        // Stand-in for the game's brush shaders: copy, then paint an opaque white disc at the material's "_UV".
+        // Stand-in for the game's brush shaders: copy, then paint a disc at the material's "_UV" showing the
+        // material's "_AATex" (the image the brush reveals), opaque white where that is unset or blank.
         public static void Blit(Texture source, RenderTexture dest, Material mat)
         {
             Blit(source, dest);
             if (dest == null || mat == null || !mat.HasVector("_UV")) return;
             Vector4 uv = mat.GetVector("_UV");
+            Texture reveal = mat.GetTexture("_AATex");
             float cx = uv.x * dest.width, cy = uv.y * dest.height, r = 0.08f * dest.width;
             for (int y = Math.Max(0, (int)(cy - r)); y <= Math.Min(dest.height - 1, (int)(cy + r)); y++)
                 for (int x = Math.Max(0, (int)(cx - r)); x <= Math.Min(dest.width - 1, (int)(cx + r)); x++)
                 {
                     float dx = x + 0.5f - cx, dy = y + 0.5f - cy;
-                    if (dx * dx + dy * dy <= r * r) dest.pixels[y * dest.width + x] = new Color(1f, 1f, 1f, 1f);
+                    if (dx * dx + dy * dy > r * r) continue;
+                    Color c = reveal == null ? new Color(0f, 0f, 0f, 0f) : reveal.Sample((x + 0.5f) / dest.width, (y + 0.5f) / dest.height);
+                    dest.pixels[y * dest.width + x] = c.a > 0f ? c : new Color(1f, 1f, 1f, 1f);
                 }
         }
     }
