@@ -80,7 +80,7 @@ namespace braneLia
                 Graphics.Blit(texOriginal, m_renderTex);
                 matGround.SetTexture("_MainTex", m_renderTex);
                 matGround.SetTexture("_OriginTex", texTarget);
-                matBursh.SetTexture("AATexture", texTarget);
+                matBursh.SetTexture("_AATex", texTarget);
                 m_goBurshObj=MainManager.Instance.ResourcesLoad("Tools/fenshua", Vector3.zero, new Quaternion(), m_tranTarget);
                 m_goBurshObj.transform.localPosition = Vector3.up * 2;
                 m_goBurshObj.transform.localScale = new Vector3(0.6f, 1f, 1);
@@ -141,7 +141,6 @@ namespace braneLia
         }
         private void __SetBrushWallTargetTex(Texture tex)
         {
-            // The property name used here differs from the "AATexture" set in __Init.
             matBursh.SetTexture("_AATex", tex);
             matGround.SetTexture("_OriginTex", tex);
         }
