@@ -56,6 +56,30 @@ public sealed class GameRun : IDisposable
         Frames((int)Math.Ceiling(seconds * 30));
     }
 
+    // Menu: buys the first house, which loads it with its task points.
+    public void EnterHouse()
+    {
+        Wait(2);
+        Click("Middle/Customs1/Button");
+        Wait(1);
+    }
+
+    // Holds the pointer down and sweeps it over a screen rectangle, a frame a position, then lets
+    // go and waits for the progress check.
+    public void Sweep(float x0, float x1, float y0, float y1, int n, float wait)
+    {
+        Player.PressPointer(0);
+        for (int i = 0; i <= n; i++)
+            for (int j = 0; j <= n; j++)
+            {
+                Player.MovePointer(x0 + (x1 - x0) * i / n, y0 + (y1 - y0) * j / n);
+                Frames(1);
+            }
+        Player.ReleasePointer(0);
+        Frames(1);
+        Wait(wait);
+    }
+
     public T Find<T>(string path) where T : Component
     {
         return Player.SceneComponents<T>().FirstOrDefault(c => Program.PathOf(c.transform).EndsWith(path));

@@ -73,14 +73,6 @@ public class HouseTests
         return new Mesh { vertices = verts.ToArray(), uv = uvs.ToArray() };
     }
 
-    // Menu: buy house 1 (first slot), which loads it with its task points.
-    static void EnterHouse(GameRun run)
-    {
-        run.Wait(2);
-        run.Click("Customs1/Button");
-        run.Wait(1);
-    }
-
     // Clicks the task point whose icon is GamePoint/<icon>.
     static void ClickPoint(GameRun run, string icon)
     {
@@ -137,7 +129,7 @@ public class HouseTests
     {
         using (GameRun run = Furnished(false, true))
         {
-            EnterHouse(run);
+            run.EnterHouse();
             Assert.Equal(new[] { "BrushObj", "Ground" }, Points(run).OrderBy(n => n).ToArray());
             ClickPoint(run, "Ground");
             Assert.Equal(HandleType.ClearGround, Cur);
@@ -165,7 +157,7 @@ public class HouseTests
     {
         using (GameRun run = Furnished(false, true))
         {
-            EnterHouse(run);
+            run.EnterHouse();
             Transform item = Part("BrushObj/Item1");
             Vector3 home = item.position;
             ClickPoint(run, "BrushObj");
@@ -189,7 +181,7 @@ public class HouseTests
     {
         using (GameRun run = Furnished(true, false))
         {
-            EnterHouse(run);
+            run.EnterHouse();
             Transform window = Part("Wall1/Window");
             Assert.True(window.gameObject.activeSelf);
             ClickPoint(run, "Window");
@@ -214,7 +206,7 @@ public class HouseTests
     {
         using (GameRun run = Furnished(false, false))
         {
-            EnterHouse(run);
+            run.EnterHouse();
             int gold = PlayerPrefs.GetInt("MyMoney");
             foreach (string close in new[] { "Page/Button3", "Page/Exit" })
             {
@@ -238,7 +230,7 @@ public class HouseTests
             Assert.Null(MainManager.Instance.GetHouse());
             Assert.DoesNotContain(Player.SceneObjects(), o => o.name.StartsWith("House1"));
             // Entering again is free and starts with the task points.
-            EnterHouse(run);
+            run.EnterHouse();
             Assert.Equal(gold, PlayerPrefs.GetInt("MyMoney"));
             Assert.Equal(new[] { "Ground" }, Points(run));
         }
@@ -250,7 +242,7 @@ public class HouseTests
     {
         using (GameRun run = Furnished(false, false))
         {
-            EnterHouse(run);
+            run.EnterHouse();
             ClickPoint(run, "Ground");
             BrushToComplete(run, Uv);
             run.Wait(2.5f);
@@ -280,7 +272,7 @@ public class HouseTests
     {
         using (GameRun run = Furnished(true, true, house => { house.Find("Ground").tag = "Finish"; house.Find("BrushObj/Item1").tag = "Finish"; }))
         {
-            EnterHouse(run);
+            run.EnterHouse();
             Assert.Equal(new[] { "Window" }, Points(run));
             Part("Wall1/Window").tag = "Finish";
             MainManager.Instance.CountGamePoint();
@@ -295,7 +287,7 @@ public class HouseTests
     {
         using (GameRun run = Furnished(false, true))
         {
-            EnterHouse(run);
+            run.EnterHouse();
             Transform item = Part("BrushObj/Item1");
             Vector3 home = item.position;
             ClickPoint(run, "Ground");
@@ -347,7 +339,7 @@ public class HouseTests
     {
         using (GameRun run = Furnished(false, true))
         {
-            EnterHouse(run);
+            run.EnterHouse();
             int gold = PlayerPrefs.GetInt("MyMoney");
             Assert.Equal(5000 - NumericalValue.Instance.GetCustoms(1), gold);
             ClickPoint(run, "BrushObj");

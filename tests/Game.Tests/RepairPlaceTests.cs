@@ -72,14 +72,6 @@ public class RepairPlaceTests
         });
     }
 
-    // Buys the first house on the menu and lets its points come up.
-    static void EnterHouse(GameRun run)
-    {
-        run.Wait(2);
-        run.Click("Middle/Customs1/Button");
-        run.Wait(1);
-    }
-
     static int Points()
     {
         return Player.SceneObjects().Count(o => o.name == "GameSelectPoint(Clone)" && o.activeInHierarchy);
@@ -96,34 +88,19 @@ public class RepairPlaceTests
         return UIManager.Instance.GetGold();
     }
 
-    // Sweeps the held pointer over a screen rectangle, a frame per position, then lets the progress
-    // check catch up.
-    static void Sweep(GameRun run, float x0, float x1, float y0, float y1, int n)
-    {
-        Player.PressPointer(0);
-        for (int i = 0; i <= n; i++)
-            for (int j = 0; j <= n; j++)
-            {
-                Player.MovePointer(x0 + (x1 - x0) * i / n, y0 + (y1 - y0) * j / n);
-                run.Frames(1);
-            }
-        Player.ReleasePointer(0);
-        run.Wait(2.5f);
-    }
-
     // Enters the house, starts the repair from its point and brings it through fill and trim to the
     // paint stage, checking each stage's progress and Complete.
     static void RepairToPaint(GameRun run)
     {
-        EnterHouse(run);
+        run.EnterHouse();
         run.Click("GameSelectPoint(Clone)/Button");
         run.Wait(1.5f);
         Assert.Equal(HandleType.RepairStep1, MainManager.Instance.GetCurHandleType());
-        Sweep(run, 380, 700, 880, 1040, 12);
+        run.Sweep(380, 700, 880, 1040, 12, 2.5f);
         run.Click("PanelProgress(Clone)/BtnComplete");
         Assert.Equal(HandleType.RepairStep2, MainManager.Instance.GetCurHandleType());
         run.Wait(2);
-        Sweep(run, 380, 700, 880, 1040, 12);
+        run.Sweep(380, 700, 880, 1040, 12, 2.5f);
         run.Click("PanelProgress(Clone)/BtnComplete");
         Assert.Equal(HandleType.RepairStep3, MainManager.Instance.GetCurHandleType());
         run.Wait(2);
@@ -150,26 +127,26 @@ public class RepairPlaceTests
         {
             House(1);
             run.Start();
-            EnterHouse(run);
+            run.EnterHouse();
             Transform wall = MainManager.Instance.GetHouse().Find("Wall1");
             Assert.True(wall.Find("BreakWall").gameObject.activeSelf);
             Assert.False(wall.Find("WallDefault").gameObject.activeSelf);
             Assert.Equal(1, Points());
             run.Click("GameSelectPoint(Clone)/Button");
             run.Wait(1.5f);
-            Sweep(run, 380, 700, 880, 1040, 12);
+            run.Sweep(380, 700, 880, 1040, 12, 2.5f);
             Assert.True(Player.SceneObjects().Count(o => o.name == "FillWallBall(Clone)") > 10);
             Assert.True(WhitePixels(run.Com.textRaw.texture) > 0);
             Assert.True(run.Find<Slider>("PanelProgress(Clone)/Slider").value > 0.8f);
             run.Click("PanelProgress(Clone)/BtnComplete");
             Assert.True(wall.Find("BreakWall/BreakWallStep2").gameObject.activeSelf);
             run.Wait(2);
-            Sweep(run, 380, 700, 880, 1040, 12);
+            run.Sweep(380, 700, 880, 1040, 12, 2.5f);
             run.Click("PanelProgress(Clone)/BtnComplete");
             Assert.True(wall.Find("BreakWall/BreakWallStep3").gameObject.activeSelf);
             Assert.NotNull(run.Find<Toggle>("Bottom/Group/Toggle1"));
             run.Wait(2);
-            Sweep(run, 288, 1008, 384, 1152, 10);
+            run.Sweep(288, 1008, 384, 1152, 10, 2.5f);
             run.Click("PanelProgress(Clone)/BtnComplete");
             run.Wait(1);
             Assert.Equal(HandleType.Nont, MainManager.Instance.GetCurHandleType());
@@ -191,7 +168,7 @@ public class RepairPlaceTests
         {
             House(0, 2);
             run.Start();
-            EnterHouse(run);
+            run.EnterHouse();
             Assert.Equal(2, Points());
             int gold = Gold();
             run.Click("GameSelectPoint(Clone)/Button");
@@ -337,7 +314,7 @@ public class RepairPlaceTests
         {
             House(0, 2);
             run.Start();
-            EnterHouse(run);
+            run.EnterHouse();
             int gold = Gold();
             run.Click("GameSelectPoint(Clone)/Button");
             run.Click("Bottom/BtnComplete");

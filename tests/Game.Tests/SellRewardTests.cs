@@ -9,24 +9,6 @@ using Xunit;
 // Jobs S1-S4 and H9: selling, red envelopes, withdraw, offline gold and the tutorial, from the start.
 public class SellRewardTests
 {
-    // Brushes the open ground stage past 80 % as a player does: pointer held down, swept over the
-    // floor, then waits for the progress check.
-    static void Brush(GameRun g)
-    {
-        Player.PressPointer(0);
-        for (int i = 0; i < 12; i++)
-        {
-            for (int j = 0; j < 12; j++)
-            {
-                Player.MovePointer((j / 11f + 0.4f) / 1.5f * 1080, (i / 11f + 0.6f) / 3 * 1920);
-                g.Frames(1);
-            }
-        }
-        g.Wait(1.5f);
-        Player.ReleasePointer(0);
-        g.Frames(1);
-    }
-
     // Buys the house of slot 1 and scrubs its ground to the end (both stages); then waits the win
     // sequence out.
     static void PlayHouse(GameRun g, Action inHouse = null)
@@ -40,7 +22,7 @@ public class SellRewardTests
         g.Wait(0.5f);
         for (int stage = 0; stage < 2; stage++)
         {
-            Brush(g);
+            g.Sweep(288, 1008, 384, 1024, 11, 1.5f);
             g.Click("PanelProgress(Clone)/BtnComplete");
             g.Wait(2.5f);
         }
@@ -229,11 +211,11 @@ public class SellRewardTests
             Player.PressPointer(0);
             g.Frames(1);
             Assert.Null(Step());
-            Brush(g);
+            g.Sweep(288, 1008, 384, 1024, 11, 1.5f);
             Assert.Equal("Beginner4", Step());
             g.Click("PanelProgress(Clone)/BtnComplete");
             g.Wait(2.5f);
-            Brush(g);
+            g.Sweep(288, 1008, 384, 1024, 11, 1.5f);
             Assert.Null(Step());
             g.Click("PanelProgress(Clone)/BtnComplete");
             g.Wait(2);
