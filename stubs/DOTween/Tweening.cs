@@ -28,7 +28,7 @@ namespace DG.Tweening
 
         internal override void Apply(float t)
         {
-            target.position = from + (to + from * -1f) * t;
+            target.position = from + (to - from) * t;
         }
     }
 
