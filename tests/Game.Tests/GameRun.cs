@@ -56,6 +56,16 @@ public sealed class GameRun : IDisposable
         Frames((int)Math.Ceiling(seconds * 30));
     }
 
+    // Holds a key down for a number of frames.
+    public void HoldKey(KeyCode key, int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            Player.HoldKey(key);
+            Frames(1);
+        }
+    }
+
     // Menu: buys the first house, which loads it with its task points.
     public void EnterHouse()
     {

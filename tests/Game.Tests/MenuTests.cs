@@ -9,15 +9,6 @@ public class MenuTests
 {
     const string Menu = "Normal/PanelMain(Clone)/";
 
-    static void HoldKey(GameRun run, KeyCode key, int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            Player.HoldKey(key);
-            run.Frames(1);
-        }
-    }
-
     // Job M2.
     [Fact]
     public void UnlockingAPageTakesItsPriceAndPagesMoveBetweenUnlockedOnes()
@@ -31,7 +22,7 @@ public class MenuTests
             Assert.NotNull(GameObject.Find("Canvas/Normal/PanelTimeGold(Clone)"));
             Assert.Equal("01", run.Text(Menu + "Top/Page/Level"));
 
-            HoldKey(run, KeyCode.W, 60);
+            run.HoldKey(KeyCode.W, 60);
             run.Click(Menu + "Bottom/Next");
             Assert.Equal(35000 - price, UIManager.Instance.GetGold());
             Assert.Equal("02", run.Text(Menu + "Top/Page/Level"));
@@ -123,9 +114,9 @@ public class MenuTests
     {
         using (GameRun run = new GameRun().Start())
         {
-            HoldKey(run, KeyCode.W, 2);
+            run.HoldKey(KeyCode.W, 2);
             Assert.Equal("6.0K", run.Text(Menu + "Top/Money/Text"));
-            HoldKey(run, KeyCode.R, 1);
+            run.HoldKey(KeyCode.R, 1);
             Assert.Equal("5.5K", run.Text(Menu + "Top/Money/Text"));
             run.Click(Menu + "Button2");
             Assert.Equal("6.5K", run.Text(Menu + "Top/Money/Text"));
@@ -133,7 +124,7 @@ public class MenuTests
             Assert.Equal("5.5K", run.Text(Menu + "Top/Money/Text"));
 
             run.Click(Menu + "Middle/Customs1/Button");
-            HoldKey(run, KeyCode.W, 1);
+            run.HoldKey(KeyCode.W, 1);
             Assert.Equal(UIManager.Instance.GetStrGold(), run.Text("PanelGameSelect(Clone)/Gold/Text"));
             Assert.Equal(6000 - 2914, UIManager.Instance.GetGold());
 

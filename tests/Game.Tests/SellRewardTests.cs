@@ -284,11 +284,8 @@ public class SellRewardTests
         {
             PlayHouse(g, () =>
             {
-                for (int i = 0; i < 30; i++)
-                {
-                    Player.HoldKey(i < 20 ? KeyCode.W : KeyCode.R);
-                    g.Frames(1);
-                }
+                g.HoldKey(KeyCode.W, 20);
+                g.HoldKey(KeyCode.R, 10);
             });
             Assert.Equal("花费:7.9K", g.Text(Win + "Bottom/Expenditure"));
             g.Click(Win + "Bottom/Button1");
