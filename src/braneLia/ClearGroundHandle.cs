@@ -199,15 +199,21 @@ namespace braneLia
 				var type = MainManager.Instance.GetCurHandleType();
 				// The first mode paints two layers in place; the second mode paints only the third
 				// texture.
+				// Each layer is drawn into a temporary texture and copied back.
+				RenderTexture _temp = RenderTexture.GetTemporary(m_texWidth, m_texHeight, 24);
 				if (type == HandleType.ClearGround)
 				{
-					Graphics.Blit(m_renderTex, m_renderTex, m_matMiddle);
-					Graphics.Blit(m_renderTex2, m_renderTex2, m_matBursh);
+					Graphics.Blit(m_renderTex, _temp, m_matMiddle);
+					Graphics.Blit(_temp, m_renderTex);
+					Graphics.Blit(m_renderTex2, _temp, m_matBursh);
+					Graphics.Blit(_temp, m_renderTex2);
 				}
 				else if (type == HandleType.ClearGround2)
 				{
-					Graphics.Blit(m_renderTex3, m_renderTex3, m_matBursh);
+					Graphics.Blit(m_renderTex3, _temp, m_matBursh);
+					Graphics.Blit(_temp, m_renderTex3);
 				}
+				RenderTexture.ReleaseTemporary(_temp);
 				
 				#region modelclear
 				// Inset by 0.05 so the model stays inside the floor; UV (0.5, 0.5) maps to local

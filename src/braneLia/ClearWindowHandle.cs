@@ -152,9 +152,12 @@ namespace braneLia
                 Vector2 curPos = MainManager.Instance.GetClearGroundPos();
 
                 matBursh.SetVector("_UV", curPos);
-                // Source and destination are the same texture, so each call stamps the brush on
-                // top of everything brushed before.
-                Graphics.Blit(this.m_renderTex, m_renderTex, matBursh);  //通过滤镜材质吧源图象画在现在这张图
+                // The brush is drawn into a temporary texture and copied back, so each call stamps
+                // it on top of everything brushed before.
+                RenderTexture _temp = RenderTexture.GetTemporary(m_texWidth, m_texHeight, 24);
+                Graphics.Blit(this.m_renderTex, _temp, matBursh);  //通过滤镜材质吧源图象画在现在这张图
+                Graphics.Blit(_temp, m_renderTex);
+                RenderTexture.ReleaseTemporary(_temp);
 
                 //清洁工具跟踪光标
                 m_goTools.transform.localPosition = new Vector3(-2, curPos.y * m_rect.height * 2 - m_rect.height, (-curPos.x) * m_rect.width * 2 + m_rect.width);

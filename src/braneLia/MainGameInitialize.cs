@@ -306,7 +306,7 @@ namespace braneLia
             this.m_matWall1 = this.m_tranDefaultWall1.GetComponent<MeshRenderer>().material;
 
             Material _wall1Default = Resources.Load("Material/Wall/Wall1Default") as Material;
-            this.m_tranBreakWall1.GetComponent<MeshRenderer>().materials[0] = _wall1Default;
+            this.m_tranBreakWall1.GetComponent<MeshRenderer>().material = _wall1Default;
             this.m_matBreakWall1 = _wall1Default;
 
             Material _wall1Step1 = Resources.Load("Material/Wall/Wall1RepairStep1") as Material;
@@ -332,7 +332,7 @@ namespace braneLia
             this.m_matWall2 = this.m_tranDefaultWall2.GetComponent<MeshRenderer>().material;
 
             Material _wall2Default = Resources.Load("Material/Wall/Wall2Default") as Material;
-            this.m_tranBreakWall2.GetComponent<MeshRenderer>().materials[0] = _wall2Default;
+            this.m_tranBreakWall2.GetComponent<MeshRenderer>().material = _wall2Default;
             this.m_matBreakWall2 = _wall2Default;
 
             Material _wall2Step1 = Resources.Load("Material/Wall/Wall2RepairStep1") as Material;

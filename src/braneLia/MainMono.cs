@@ -157,19 +157,24 @@ namespace braneLia {
         /// <summary>
         /// Polls isDone once per frame. The sprite covers the whole texture with a centred pivot,
         /// and SetNativeSize sizes the image to the icon's pixel size. The button is switched on
-        /// only after its sprite is set.
+        /// only after its sprite is set; a failed download leaves both alone. The using block
+        /// disposes the request.
         /// </summary>
         IEnumerator CheckSDKButtonCoroutine(Button button, string url) {
-            WWW targetFile = new WWW(url);
-            yield return new WaitUntil(() => { return targetFile.isDone; });
-            Texture2D texture2D = targetFile.texture;
-            Sprite sprite = Sprite.Create(targetFile.texture, new Rect(0, 0, texture2D.width, texture2D.height), Vector2.one * 0.5f);
-            Image image = button.GetComponent<Image>();
-            image.sprite = sprite;
-            image.SetNativeSize();
-            if (!button.gameObject.activeInHierarchy) {
-                button.gameObject.SetActive(true);
-                Debug.Log(button.name + " enabled.");
+            using (WWW targetFile = new WWW(url)) {
+                yield return new WaitUntil(() => { return targetFile.isDone; });
+                if (targetFile.error != null) {
+                    yield break;
+                }
+                Texture2D texture2D = targetFile.texture;
+                Sprite sprite = Sprite.Create(targetFile.texture, new Rect(0, 0, texture2D.width, texture2D.height), Vector2.one * 0.5f);
+                Image image = button.GetComponent<Image>();
+                image.sprite = sprite;
+                image.SetNativeSize();
+                if (!button.gameObject.activeInHierarchy) {
+                    button.gameObject.SetActive(true);
+                    Debug.Log(button.name + " enabled.");
+                }
             }
         }
         #endregion

@@ -76,8 +76,8 @@ namespace braneLia
 
         /// <summary>
         /// Confirm. Quit hides the win, select and pause panels, shows the main panel, clears game
-        /// state and resets the task type to Nont. Restart clears game state and re-enters the
-        /// current level and house.
+        /// state and resets the task type to Nont. Restart clears game state, resets the task type
+        /// and re-enters the current level and house.
         /// </summary>
         private void __OnCom1()
         {
@@ -99,6 +99,7 @@ namespace braneLia
             {
                 UIManager.Instance.HidePanel<PanelBreak>();
                 MainManager.Instance.RemoveAtAll();
+                MainManager.Instance.SetCurHandleType(HandleType.Nont);
                 MainManager.Instance.EnterGame(MainManager.Instance.GetCurLevel(), MainManager.Instance.GetCurHouseIndex());
             }
         }

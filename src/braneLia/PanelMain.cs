@@ -304,7 +304,7 @@ namespace braneLia
         void __ShowLevel()
         {
             // Pads to two digits; page 0 shows "01".
-            m_txtLevelNum.text = CurPage <= 9 ? "0" + (CurPage + 1).ToString() : (CurPage + 1).ToString();
+            m_txtLevelNum.text = CurPage < 9 ? "0" + (CurPage + 1).ToString() : (CurPage + 1).ToString();
         }
 
         void __ShowMoney()
@@ -401,6 +401,9 @@ namespace braneLia
         {
             if (UIManager.Instance.IncomeExpenses(-m_intUnlockMoney))
             {
+                // The price is no game spending, so the next start does not pay it back.
+                UIManager.Instance.GameExp = 0;
+                PlayerPrefs.SetInt("GameExp", 0);
                 // Unlocks the page after the current one; __OnNext then moves onto it.
                 inLevel.UnlockCustoms(CurPage + 1);
                 __OnNext();
@@ -421,7 +424,7 @@ namespace braneLia
             // Stores the start time only once; later calls keep the first timestamp.
             if (string.IsNullOrEmpty(PlayerPrefs.GetString("GetTimeMoney")))
             {
-                PlayerPrefs.SetString("GetTimeMoney", DateTime.Now.ToString());
+                PlayerPrefs.SetString("GetTimeMoney", DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 

@@ -111,7 +111,7 @@ namespace braneLia
 
         /// <summary>
         /// Records which web view is open, so __CloseWeb hides that one. The last button pressed
-        /// wins.
+        /// wins: opening one view hides the other.
         /// </summary>
         bool isBtn1 = false;
         /// <summary>
@@ -124,8 +124,9 @@ namespace braneLia
             {
                 m_view1.CleanCache();
             }
-            // The handler is added on every click and removed only in __CloseWeb. Clicking again
-            // before closing adds it twice.
+            m_view2.Hide();
+            // Removed first, so clicking again before closing still adds the handler once.
+            m_view1.OnLoadComplete -= View_OnLoadComplete;
             m_view1.OnLoadComplete += View_OnLoadComplete;
             m_view1.Load("http://www.studio.example/agree/agreement.html");
         }
@@ -140,6 +141,8 @@ namespace braneLia
             {
                 m_view2.CleanCache();
             }
+            m_view1.Hide();
+            m_view2.OnLoadComplete -= View_OnLoadComplete;
             m_view2.OnLoadComplete += View_OnLoadComplete;
             m_view2.Load("https://oss.studio.example/privacy/policy.html");
         }

@@ -53,7 +53,7 @@ namespace braneLia
             string strSaveTime = PlayerPrefs.GetString("GetTimeMoney");
             if (!string.IsNullOrEmpty(strSaveTime))
             {
-                System.DateTime oldTime = System.DateTime.Parse(strSaveTime);
+                System.DateTime oldTime = System.DateTime.Parse(strSaveTime, System.Globalization.CultureInfo.InvariantCulture);
                 System.DateTime nowTime = System.DateTime.Now;
                 // Duration() makes the gap positive even if the clock moved backwards, so a time
                 // later than now still pays.
@@ -91,7 +91,7 @@ namespace braneLia
                 UIManager.Instance.IncomeExpenses(m_intMoney);
                 // Resetting the timestamp right after paying stops the same interval from being
                 // claimed twice.
-                PlayerPrefs.SetString("GetTimeMoney", System.DateTime.Now.ToString());
+                PlayerPrefs.SetString("GetTimeMoney", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             else
             {
@@ -110,7 +110,7 @@ namespace braneLia
                 // Pays three times the amount computed when the panel opened, not at the time the
                 // ad finished.
                 UIManager.Instance.IncomeExpenses(m_intMoney * 3);
-                PlayerPrefs.SetString("GetTimeMoney", System.DateTime.Now.ToString());
+                PlayerPrefs.SetString("GetTimeMoney", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             else
             {
@@ -149,7 +149,7 @@ namespace braneLia
         {
             if (string.IsNullOrEmpty(PlayerPrefs.GetString("GetTimeMoney")))
             {
-                PlayerPrefs.SetString("GetTimeMoney", System.DateTime.Now.ToString());
+                PlayerPrefs.SetString("GetTimeMoney", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
         }
     }

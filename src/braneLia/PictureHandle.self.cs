@@ -53,7 +53,7 @@ namespace braneLia
             Texture2D _Texture2D = new Texture2D(_RenderTexture.width, _RenderTexture.height, TextureFormat.RGB24, false);
             _Texture2D.ReadPixels(new Rect(0, 0, _RenderTexture.width, _RenderTexture.height), 0, 0);
             _Texture2D.Apply();
-            byte[] _Bytes= _Texture2D.EncodeToPNG();
+            byte[] _Bytes= _Texture2D.EncodeToJPG();
             // One file is kept per index, and saving the same index again overwrites it.
             string _Path = Application.persistentDataPath + "/" + "House"+index + ".jpg";
             File.WriteAllBytes(_Path, _Bytes);
@@ -71,7 +71,7 @@ namespace braneLia
             Texture2D _Texture2D = new Texture2D(_RenderTexture.width, _RenderTexture.height, TextureFormat.RGB24, false);
             _Texture2D.ReadPixels(new Rect(0, 0, _RenderTexture.width, _RenderTexture.height), 0, 0);
             _Texture2D.Apply();
-            byte[] _Bytes= _Texture2D.EncodeToPNG();
+            byte[] _Bytes= _Texture2D.EncodeToJPG();
             // There is a single win file, and each win overwrites the last one.
             string _Path = Application.persistentDataPath + "/" + "Win"  + ".jpg";
             File.WriteAllBytes(_Path, _Bytes);

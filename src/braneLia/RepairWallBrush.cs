@@ -93,9 +93,12 @@ namespace braneLia
             {
                 Vector2 _pos = MainManager.Instance.GetClearGroundPos();
                 matBursh.SetVector("_UV", _pos);
-                // Blitting a render texture onto itself accumulates each stroke into the same
-                // texture.
-                Graphics.Blit(m_renderTex, m_renderTex, matBursh);
+                // The stroke is drawn into a temporary texture and copied back, so each stroke
+                // accumulates into the same texture.
+                RenderTexture _temp = RenderTexture.GetTemporary(m_texWidth, m_texHeight, 24);
+                Graphics.Blit(m_renderTex, _temp, matBursh);
+                Graphics.Blit(_temp, m_renderTex);
+                RenderTexture.ReleaseTemporary(_temp);
                 // UV is clamped to 0..1 and mapped to local -5..5 with axes flipped; for example,
                 // UV (0.2, 0.7) gives local x = 3 and z = -2.
                 Vector2 _progress = new Vector2(Mathf.Clamp(_pos.x,0,1),Mathf.Clamp(_pos.y,0,1));

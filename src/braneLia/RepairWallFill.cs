@@ -153,7 +153,7 @@ namespace braneLia
             }
             Vector3 _brushPos = Com.m_brushPos.position;
             Vector2 _uv = Vector2.zero;
-            int _nearest = 0;
+            int _nearest = -1;
             float _minDis = m_flCheckMinDic;
             // Looks keys up by position 0..Count-1; this relies on keys being exactly the vertex
             // indices added in __Init.
@@ -169,15 +169,18 @@ namespace braneLia
                     _nearest = i;
                 }
             }
-            // A used vertex is reset to a default point at local origin with index 0; vertex 0 is
-            // never cleared because 0 also means nothing was found.
-            if (_nearest != 0)
+            // When no vertex is within range nothing is painted; a used vertex is moved to
+            // (100,100,100) in model space so later strokes pass it by.
+            if (_nearest == -1)
             {
-                m_dicVectorsIndex[_nearest] = new stuPoint();
+                return;
             }
-            // When no vertex is within range, _uv stays (0,0) and that corner is still painted.
+            m_dicVectorsIndex[_nearest] = new stuPoint() { vec = new Vector3(100, 100, 100) };
             m_matBrush.SetVector("_UV", _uv);
-            Graphics.Blit(m_renderTex, m_renderTex, m_matBrush);
+            RenderTexture _temp = RenderTexture.GetTemporary(512, 512, 24);
+            Graphics.Blit(m_renderTex, _temp, m_matBrush);
+            Graphics.Blit(_temp, m_renderTex);
+            RenderTexture.ReleaseTemporary(_temp);
             // Progress is shown as a raw percentage, for example 0.42 gives "42%".
             Com.tex1.text = (m_ccp.GetProgress() * 100) + "%";
         }

@@ -161,7 +161,7 @@ namespace braneLia
             }
             // The hit vertex is moved to (100,100,100) in model space so later strokes pass it by;
             // its uv also becomes zero.
-            if (intMin != 0)
+            if (ready)
             {
                 stuPoint _temp = new stuPoint();
                 _temp.vec = new Vector3(100, 100, 100);
@@ -170,8 +170,11 @@ namespace braneLia
             if (ready)
             {
                 m_matBrush.SetVector("_UV", v2Min);
-                // Source and destination are the same render texture, so strokes build up on it.
-                Graphics.Blit(m_renderTex, m_renderTex, m_matBrush);
+                // Drawn into a temporary texture and copied back, so strokes build up on it.
+                RenderTexture _temp = RenderTexture.GetTemporary(512, 512, 24);
+                Graphics.Blit(m_renderTex, _temp, m_matBrush);
+                Graphics.Blit(_temp, m_renderTex);
+                RenderTexture.ReleaseTemporary(_temp);
 
                 // Progress is scaled by 100 for display, e.g. 0.42 shows as "42%".
                 Com.tex1.text = (m_ccp.GetProgress() * 100) + "%";

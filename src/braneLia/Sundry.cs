@@ -393,7 +393,7 @@ namespace braneLia
 				    else
                     {
                         Debug.Log("CameraHandle __SetCamera is not wall index");
-                        DoTweenMove(Vector3.zero, new Vector3(21.203f, 1.596f, 0.154f), 1f);
+                        DoTweenMove(new Vector3(-1.94f, 13.39f, -38.25f), new Vector3(21.203f, 1.596f, 0.154f), 1f);
                     }
                 break;
                 default:
@@ -507,6 +507,7 @@ namespace braneLia
 				// This reads a 512x512 region, the size ClearObjHandle allocates.
 				texture.ReadPixels (new Rect (0f, 0f, 512f, 512f), 0, 0);
 				Color[] t = texture.GetPixels (0);
+				Destroy (texture);
 				// Example: 512×512 = 262144 pixels with start 0.3 gives minIndex 78643. With 10000
 				// points, the interval is 183501/10000 = 18, which yields 10195 samples.
 				m_minIndex = Mathf.FloorToInt(t.Length*m_startScale);
@@ -528,6 +529,7 @@ namespace braneLia
 				RenderTexture.active = renderT;
 				texture.ReadPixels (new Rect (0f, 0f, width, height), 0, 0);
 				Color[] t = texture.GetPixels ();
+				Destroy (texture);
 				int indexColor = m_minIndex;
 				float count = 0;
 				// Walks the same indices as the snapshot: minIndex, then every interval.
@@ -700,9 +702,9 @@ namespace braneLia
 		private void __BrushHandle() {
 			if(!m_ready) return;
             Vector2 lastPointUV = Vector2.zero;
-			int CheckIndex = 0;
-            // Only vertices within 0.5 world units of the brush count. If none are that close, the
-            // UV stays (0,0).
+			int CheckIndex = -1;
+            // Only vertices within 0.5 world units of the brush count. If none are that close,
+            // nothing is painted.
             float minDist = m_flCheckMinDic;
             for (int i = 0; i < m_dicVectorsIndex.Values.Count; i++)
             {
@@ -714,12 +716,17 @@ namespace braneLia
 					CheckIndex = i;
                 }
             }
-			if(CheckIndex != 0)
-				m_dicVectorsIndex [CheckIndex] = new stuPoint ();
+			if(CheckIndex == -1)
+				return;
+			// A used vertex is moved out of reach, so later strokes pass it by.
+			m_dicVectorsIndex [CheckIndex] = new stuPoint () { vec = new Vector3 (100, 100, 100) };
 			m_matBrush.SetVector("_UV", lastPointUV);
-			// Source and destination are the same texture, so each stroke adds to the earlier
+			// Drawn into a temporary texture and copied back, so each stroke adds to the earlier
 			// ones.
-			Graphics.Blit(m_renderTex, m_renderTex, m_matBrush);
+			RenderTexture _temp = RenderTexture.GetTemporary(512, 512, 24);
+			Graphics.Blit(m_renderTex, _temp, m_matBrush);
+			Graphics.Blit(_temp, m_renderTex);
+			RenderTexture.ReleaseTemporary(_temp);
 
 			Com.tex1.text = m_ccp.GetProgress()*100 + "%";
 		}

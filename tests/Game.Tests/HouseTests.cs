@@ -255,7 +255,7 @@ public class HouseTests
             Assert.True(Part("WinObj").gameObject.activeSelf);
             Assert.False(File.Exists(win));
             run.Wait(1);
-            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(win).Take(4).ToArray());
+            Assert.Equal(new byte[] { 0xFF, 0xD8 }, File.ReadAllBytes(win).Take(2).ToArray());
             Assert.True(run.Logged("Play settlement"));
             Assert.True(run.Find<Transform>("Pingjia/Image4") != null || run.Find<Transform>("Pingjia/Image5") != null);
             Assert.Null(run.Find<Transform>("PanelWin(Clone)"));

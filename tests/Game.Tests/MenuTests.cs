@@ -36,6 +36,7 @@ public class MenuTests
             Assert.Equal("02", run.Text(Menu + "Top/Page/Level"));
             run.Restart();
             Assert.Equal("02", run.Text(Menu + "Top/Page/Level"));
+            Assert.Equal(35000 - price, UIManager.Instance.GetGold());
         }
     }
 
@@ -159,6 +160,14 @@ public class MenuTests
             run.Click(Menu + "promoBtn2");
             Assert.True(run.Logged("Open promoted app 2"));
             Assert.NotNull(run.Find<Button>(Menu + "promoBtn2"));
+            // An icon that can't be loaded leaves its button off and without a sprite.
+            Button broken = new GameObject("promoBroken").AddComponent<Button>();
+            broken.gameObject.AddComponent<Image>();
+            broken.gameObject.SetActive(false);
+            MainManager.Instance.StartSDKCoroutine(broken, "file:///no/such/icon.png");
+            run.Frames(2);
+            Assert.False(broken.gameObject.activeSelf);
+            Assert.Null(broken.GetComponent<Image>().sprite);
         }
     }
 }

@@ -160,6 +160,23 @@ public class RepairPlaceTests
         }
     }
 
+    // Filler thrown where no vertex of the wall is within reach paints nothing.
+    [Fact]
+    public void FillOutOfReachOfEveryVertexPaintsNothing()
+    {
+        using (GameRun run = Veteran())
+        {
+            House(1).transform.Find("Wall1/BreakWall/BreakWallStep1").GetComponent<BoxCollider>().size = new Vector3(6, 6, 6);
+            run.Start();
+            run.EnterHouse();
+            run.Click("GameSelectPoint(Clone)/Button");
+            run.Wait(1.5f);
+            run.Sweep(380, 700, 880, 1040, 6, 1.5f);
+            Assert.True(Player.SceneObjects().Count(o => o.name == "FillWallBall(Clone)") > 10);
+            Assert.Equal(0, WhitePixels(run.Com.textRaw.texture));
+        }
+    }
+
     // Job H5.
     [Fact]
     public void FurnitureIsPreviewedBoughtAndPlaced()
@@ -205,6 +222,25 @@ public class RepairPlaceTests
             Assert.Equal(gold, Gold());
             Assert.Equal(588, UIManager.Instance.FurnitureAddition);
             Assert.Equal("Sofa2(Clone)", Pieces(MainManager.Instance.GetHouse().Find("PlaceObj/Slot2")));
+        }
+    }
+
+    // A restart from the pause menu while the furniture bar is open leaves the house playable.
+    [Fact]
+    public void ARestartWhileFurnishingLeavesTheHousePlayable()
+    {
+        using (GameRun run = Veteran())
+        {
+            House(0, 1);
+            run.Start();
+            run.EnterHouse();
+            run.Click("GameSelectPoint(Clone)/Button");
+            run.Click("PanelGameSelect(Clone)/Break");
+            run.Click("PanelBreak(Clone)/Page/Button2");
+            run.Click("PanelBreak(Clone)/Comfirm/Button1");
+            run.Wait(1);
+            run.Click("GameSelectPoint(Clone)/Button");
+            Assert.NotNull(run.Find<Button>("Bottom/Button1"));
         }
     }
 

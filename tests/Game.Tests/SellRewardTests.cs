@@ -193,6 +193,28 @@ public class SellRewardTests
         }
     }
 
+    // The claim time saved under one culture is read under another.
+    [Fact]
+    public void OfflineGoldReadsAClaimTimeSavedUnderAnotherCulture()
+    {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        try
+        {
+            using (GameRun g = Prefs("", "Beginner=true"))
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                g.Start();
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                g.Click("Bottom/GetTimeMoney");
+                Assert.InRange(int.Parse(g.Text("PanelTimeGold(Clone)/Page/Money")), 0, 100);
+            }
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     // Job H9: a house with a furniture slot besides the ground leads through all nine steps.
     [Fact]
     public void TheTutorialRunsItsStepsInOrderAndIsKept()

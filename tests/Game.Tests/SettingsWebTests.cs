@@ -9,6 +9,7 @@ using Xunit;
 public class SettingsWebTests
 {
     const string Agreement = "http://www.studio.example/agree/agreement.html";
+    const string Privacy = "https://oss.studio.example/privacy/policy.html";
 
     // A scene object with component T, as a scene built by hand holds it.
     static T Make<T>(string name, Transform parent = null) where T : Component
@@ -55,8 +56,13 @@ public class SettingsWebTests
             Assert.True(run.Logged("UniWebView hide: " + Agreement));
             Assert.Null(run.Find<Button>("closeBtn/Button"));
             run.Click("Page/btnPrivacy");
-            Assert.True(run.Logged("UniWebView show: https://oss.studio.example/privacy/policy.html"));
+            Assert.True(run.Logged("UniWebView show: " + Privacy));
             Assert.NotNull(run.Find<Button>("closeBtn/Button"));
+            // The agreement opened over the privacy page: one close leaves neither shown.
+            run.Click("Page/btnProtocol");
+            run.Click("closeBtn/Button");
+            Assert.EndsWith("hide: " + Privacy, Player.Log.Last(l => l.Contains(Privacy)));
+            Assert.EndsWith("hide: " + Agreement, Player.Log.Last(l => l.Contains(Agreement)));
             run.Click("Page/Exit");
             Assert.Null(run.Find<Toggle>("Page/Toggle1"));
 

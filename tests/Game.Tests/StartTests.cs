@@ -19,7 +19,7 @@ public class StartTests
             {
                 Assert.Equal(UIManager.Instance.CountStringGold(NumericalValue.Instance.GetCustoms(i)), run.Text(Menu + "Middle/Customs" + i + "/Button/Text"));
                 byte[] picture = File.ReadAllBytes(Path.Combine(run.DataPath, "House" + (i - 1) + ".jpg"));
-                Assert.Equal(0x89, picture[0]);
+                Assert.Equal(new byte[] { 0xFF, 0xD8 }, picture[..2]);
             }
             Assert.Equal(5000, UIManager.Instance.GetGold());
             Assert.Equal("5.0K", run.Text(Menu + "Top/Money/Text"));

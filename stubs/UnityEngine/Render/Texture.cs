@@ -78,7 +78,7 @@ namespace UnityEngine
             return tex;
         }
 
-        internal byte[] EncodeToPNG()
+        internal byte[] EncodeToJPG()
         {
             int comps = format == TextureFormat.RGB24 ? 3 : 4;
             var data = new byte[width * height * comps];
@@ -92,8 +92,8 @@ namespace UnityEngine
                 }
             using (var ms = new MemoryStream())
             {
-                new StbImageWriteSharp.ImageWriter().WritePng(data, width, height,
-                    comps == 3 ? StbImageWriteSharp.ColorComponents.RedGreenBlue : StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms);
+                new StbImageWriteSharp.ImageWriter().WriteJpg(data, width, height,
+                    comps == 3 ? StbImageWriteSharp.ColorComponents.RedGreenBlue : StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, 75);
                 return ms.ToArray();
             }
         }
@@ -103,7 +103,7 @@ namespace UnityEngine
 
     public static class ImageConversion
     {
-        public static byte[] EncodeToPNG(this Texture2D tex) { return tex.EncodeToPNG(); }
+        public static byte[] EncodeToJPG(this Texture2D tex) { return tex.EncodeToJPG(); }
     }
 
     public class RenderTexture : Texture
@@ -122,6 +122,7 @@ namespace UnityEngine
         public static void Blit(Texture source, RenderTexture dest)
         {
             if (source == null || dest == null || ReferenceEquals(source, dest)) return;
+            if (source.width == dest.width && source.height == dest.height) { Array.Copy(source.pixels, dest.pixels, dest.pixels.Length); return; }
             for (int y = 0; y < dest.height; y++)
                 for (int x = 0; x < dest.width; x++)
                     dest.pixels[y * dest.width + x] = source.Sample((x + 0.5f) / dest.width, (y + 0.5f) / dest.height);
