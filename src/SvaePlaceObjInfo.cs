@@ -16,6 +16,5 @@ public class SvaePlaceObjInfo : MonoBehaviour
 
 	public Texture tex2;
 
-	// Token: 0x04002DB3 RID: 11699
 	public Texture tex3;
 }
