@@ -22,8 +22,7 @@ public class LocalHTMLSceneManager : MonoBehaviour
 	{
 		// Reuses an existing object named "WebView", or creates one when none is found.
 		GameObject gameObject = GameObject.Find("WebView");
-		bool flag = gameObject == null;
-		if (flag)
+		if (gameObject == null)
 		{
 			gameObject = new GameObject("WebView");
 		}

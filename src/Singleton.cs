@@ -1,23 +1,20 @@
-using System;
-
 public abstract class Singleton<T> where T : Singleton<T>, new()
 {
 	public static T Instance
 	{
 		get
 		{
-			object obj = Singleton<T>._sysLock;
 			// The lock is taken on every read, so creation and Init run only once even on
 			// concurrent first access.
-			lock (obj)
+			lock (_sysLock)
 			{
-				if (Singleton<T>._instance == null)
+				if (_instance == null)
 				{
-					Singleton<T>._instance = Activator.CreateInstance<T>();
-					Singleton<T>._instance.Init();
+					_instance = new T();
+					_instance.Init();
 				}
 			}
-			return Singleton<T>._instance;
+			return _instance;
 		}
 	}
 

@@ -15,8 +15,7 @@ public class TopSceneManager : MonoBehaviour
 		// 10 s.
 		this.countDown--;
 		this.countDownText.text = "Show web view in " + this.countDown + "s";
-		bool flag = this.countDown == 0;
-		if (flag)
+		if (this.countDown == 0)
 		{
 			this.webview.SetActive(true);
 			base.CancelInvoke();

@@ -166,11 +166,11 @@ namespace braneLia
 			
 			if (bo)
 			{
-				MainManager.Instance.PlayAudio((int) AudioType.ClearFlower);
+				MainManager.Instance.PlayAudio(AudioType.ClearFlower);
 			}
 			else
 			{
-				MainManager.Instance.StopAudio((int) AudioType.ClearFlower);
+				MainManager.Instance.StopAudio(AudioType.ClearFlower);
 			}
 
 			#region toc

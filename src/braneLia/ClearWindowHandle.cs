@@ -107,7 +107,7 @@ namespace braneLia
                 MainManager.Instance.SaveTexture(m_renderTex);
 
                 //基本一直处理到一个最小的渲染图上
-                UnityEngine.Graphics.Blit(this.texOriginal, this.m_renderTex);  //原始贴图放到rt上
+                Graphics.Blit(this.texOriginal, this.m_renderTex);  //原始贴图放到rt上
 
                 //给参数
                 matWin.SetTexture("_MainTex", m_renderTex);

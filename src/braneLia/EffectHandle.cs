@@ -37,8 +37,7 @@ namespace braneLia
 
 		void __ShowEffect(string name, Vector3 pos, Vector3 rota, Transform parent)
 		{
-			var effectObj = (UnityEngine.Object)Resources.Load("Effect/" + name);
-			GameObject gaObj = GameObject.Instantiate(effectObj, pos, Quaternion.Euler(rota), parent) as GameObject;
+			GameObject gaObj = GameObject.Instantiate(Resources.Load("Effect/" + name), pos, Quaternion.Euler(rota), parent) as GameObject;
 			// Position and rotation are reapplied as local values so they are relative to the
 			// parent.
 			gaObj.transform.SetParent(parent);

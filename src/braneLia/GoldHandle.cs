@@ -32,7 +32,7 @@ namespace braneLia {
             return m_myMoney;
         }
         private string __GetStrGold() {
-            return __CountStringGold(m_myMoney); ;
+            return __CountStringGold(m_myMoney);
         }
         private bool __IncomeExpenses(int InEx) {
             if (InEx >= 0) {
@@ -80,7 +80,7 @@ namespace braneLia {
         /// "0.5M".
         /// </summary>
         public string __CountStringGold(int _money) {
-            float money = (float)_money;
+            float money = _money;
             string str = money.ToString();
             if (money > 1000 && money < 500000) {
                 str = ((int)(money / 100) * 0.1f).ToString("0.0") + "K";

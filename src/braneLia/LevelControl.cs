@@ -55,7 +55,7 @@ namespace braneLia
 				UIManager.Instance.HidePanel<PanelMain>();
 				UIManager.Instance.ShowPanel<PanelGameSelect>();
 				MainManager.Instance.CountGamePoint();
-				MainManager.Instance.PlayAudio((int)AudioType.Music_game);
+				MainManager.Instance.PlayAudio(AudioType.Music_game);
 			}
 			else
 			{

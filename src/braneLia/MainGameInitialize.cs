@@ -456,7 +456,7 @@ namespace braneLia
             }
 
 
-            SaveWinTexMono _winTex2 = m_tranWall2Window.GetComponent<SaveWinTexMono>(); ;
+            SaveWinTexMono _winTex2 = m_tranWall2Window.GetComponent<SaveWinTexMono>();
             if (_winTex2 != null)
             {
                 this.m_matWall2WindowTarget.SetTexture("_MainTex", _winTex2.m_texOriginal);

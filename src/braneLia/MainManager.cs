@@ -678,8 +678,7 @@ namespace braneLia {
             // The path is relative to a Resources folder and has no extension. If the asset is
             // missing, Resources.Load returns null and Instantiate throws. If the asset is not a
             // GameObject, the as-cast gives null.
-            GameObject go = UnityEngine.Object.Instantiate(Resources.Load(str), pos, rota, tran) as GameObject;
-            return go;
+            return UnityEngine.Object.Instantiate(Resources.Load(str), pos, rota, tran) as GameObject;
         }
         /// <summary>
         /// 销毁物体

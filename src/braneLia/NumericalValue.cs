@@ -149,7 +149,7 @@ namespace braneLia
 
             return (((origin * 1.2f + 1.2f + Reduction + origin * 1.2f + 1.2f + (Reduction25 * 1.5 - Reduction25)) / 2) * (0.75 * (p15 - ((p1 - normal))) + 0.9f * p2 + 1.05f * (p3 + (p1 - normal))) -
                     origin) *
-                (double) p10 +
+                p10 +
                 (((origin * 1.2f + 1.2f + Reduction + origin * 1.2f + 1.2f + (Reduction25 * 1.5 - Reduction25)) / 2) * (0.75 * (p15 - ((p1 - normal))) + 0.9f * p2 + 1.05f * (p3 + (p1 - normal))) -
                  origin) *
                 3 * p05 + ((((origin * 1.2f + 1.2f + Reduction + origin * 1.2f + 1.2f + (Reduction25 * 1.5 - Reduction25)) / 2) * 1.2f) - origin) * p0 +
@@ -170,8 +170,7 @@ namespace braneLia
             var i = 1 + Customs * 6;
             for (var j = i; j <= i + 5; j++)
             {
-                double kk = __ExpectedRevenue(j);
-                result += kk;
+                result += __ExpectedRevenue(j);
             }
             result *= 1.2f;
             return (int) (result * 1000);

@@ -158,7 +158,7 @@ namespace braneLia
                     openPanel.gameObject.SetActive(true);
                 }
             };
-            welvabex.LyAds.openAd(Singleton<Const>.Instance.AdList[9], adResultCallback, closeCallback);// 播放视频            
+            welvabex.LyAds.openAd(Const.Instance.AdList[9], adResultCallback, closeCallback);// 播放视频            
         }
     }
 }

@@ -38,7 +38,7 @@ namespace braneLia
             __TexCheckMoney();
             // The triple button is shown only if the ad is ready when the panel opens. Nothing
             // checks this again later.
-            if (welvabex.LyAds.isAdReady(Singleton<Const>.Instance.AdList[6]))
+            if (welvabex.LyAds.isAdReady(Const.Instance.AdList[6]))
             {
                 m_btnThree.gameObject.SetActive(true);
             }
@@ -139,7 +139,7 @@ namespace braneLia
                     __OnTakeThree();
                 }
             };
-            welvabex.LyAds.openAd(Singleton<Const>.Instance.AdList[6], adResultCallback, closeCallback);// 播放视频
+            welvabex.LyAds.openAd(Const.Instance.AdList[6], adResultCallback, closeCallback);// 播放视频
         }
         private void __OnExit()
         {

@@ -116,7 +116,7 @@ namespace braneLia
             // and never for beginners.
             if (Random.Range(0, 100) < 50 && !MainManager.Instance.GetIsBeginner())
             {
-                welvabex.LyAds.openAd(Singleton<Const>.Instance.AdList[3]);
+                welvabex.LyAds.openAd(Const.Instance.AdList[3]);
             }
 
             // Sound 4 plays at 90% progress or more, except for furniture placement.
@@ -449,20 +449,20 @@ namespace braneLia
             {
                 // The red envelope can appear only if the stored money is below 19.5, the feature
                 // flag is 1 and ad 9 is ready. Otherwise PanelWin opens.
-                if (UnityEngine.PlayerPrefs.GetFloat("HongBao_currentMoney") < 19.5f && UnityEngine.PlayerPrefs.GetInt("HongBao_isOpen") == 1 && welvabex.LyAds.isAdReady(Singleton<Const>.Instance.AdList[9]))
+                if (PlayerPrefs.GetFloat("HongBao_currentMoney") < 19.5f && PlayerPrefs.GetInt("HongBao_isOpen") == 1 && welvabex.LyAds.isAdReady(Const.Instance.AdList[9]))
                 {
                     // At 18 or less the envelope always opens. Between 18 and 19.5, Range(1, 101)
                     // gives 1 to 100, so it opens half the time.
-                    if (UnityEngine.PlayerPrefs.GetFloat("HongBao_currentMoney") <= 18f)
+                    if (PlayerPrefs.GetFloat("HongBao_currentMoney") <= 18f)
                     {
-                        UnityEngine.PlayerPrefs.SetInt("HongBao_isGame", 1);
+                        PlayerPrefs.SetInt("HongBao_isGame", 1);
                         UIManager.Instance.ShowPanel<PanelRedEnvelope>();
                     }
                     else
                     {
-                        if (UnityEngine.Random.Range(1, 101) <= 50)
+                        if (Random.Range(1, 101) <= 50)
                         {
-                            UnityEngine.PlayerPrefs.SetInt("HongBao_isGame", 1);
+                            PlayerPrefs.SetInt("HongBao_isGame", 1);
                             UIManager.Instance.ShowPanel<PanelRedEnvelope>();
                         }
                         else

@@ -672,7 +672,7 @@ namespace braneLia
 				m_dicVectorsIndex.Add (i, b);
 			}
             __InitProgress();
-            Com.textRaw.texture = (Texture)m_renderTex;
+            Com.textRaw.texture = m_renderTex;
 			var brushModel = Com.m_brushPos.Find ("Brush");
             m_goBrushModel = MainManager.Instance.ResourcesLoad("Tools/shuazi", Vector3.zero, new Quaternion(), brushModel);
 			m_goBrushModel.transform.localPosition = Vector3.zero;

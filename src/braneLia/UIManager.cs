@@ -325,9 +325,7 @@ namespace braneLia
 
         private GameObject __CreateObj(string str , Transform panel )
         {
-            GameObject go = Object.Instantiate(Resources.Load(str), Vector3.zero, new Quaternion(), panel) as GameObject;
-
-            return go;
+            return Object.Instantiate(Resources.Load(str), Vector3.zero, new Quaternion(), panel) as GameObject;
 
         }
 
