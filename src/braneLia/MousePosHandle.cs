@@ -159,7 +159,7 @@ namespace braneLia
                             {
                                 if (MainManager.Instance.GetCurHandleType() == HandleType.RepairStep1)
                                 {
-                                    MainManager.Instance.PlayAudio(2, true);
+                                    MainManager.Instance.PlayAudio(AudioType.Shuihua, true);
                                     MainManager.Instance.TakeFill();
                                     MainManager.Instance.BrushFillHandle();
                                 }
@@ -188,7 +188,7 @@ namespace braneLia
                 }
                 else if (MainManager.Instance.GetCurHandleType() == HandleType.RepairStep1)
                 {
-                    MainManager.Instance.StopAudio(2);
+                    MainManager.Instance.StopAudio(AudioType.Shuihua);
                 }
                 else
                 {
