@@ -61,7 +61,7 @@ namespace braneLia {
         /// Listeners receive the new formatted balance before it is written to PlayerPrefs.
         /// </summary>
         private void __SaveMyMoney() {
-            UIManager.Instance.InvokeUnregisterMoneyChange(__GetStrGold());
+            UIManager.Instance.InvokeMoneyChange(__GetStrGold());
             PlayerPrefs.SetInt("MyMoney", m_myMoney);
         }
         private void __ReadMyMoney() {

@@ -240,8 +240,7 @@ namespace braneLia
         }
 
         /// <summary>
-        /// Fired by InvokeUnregisterMoneyChange despite its name; every registered callback
-        /// receives the same string.
+        /// Fired by InvokeMoneyChange; every registered callback receives the same string.
         /// </summary>
         private event MyMoneyChange m_MyMoneyChangeEvent;
 
@@ -249,7 +248,7 @@ namespace braneLia
         /// 单项广播 金钱变化
         /// </summary>
         /// <param name="str"></param>
-        public void InvokeUnregisterMoneyChange(string str)
+        public void InvokeMoneyChange(string str)
         {
             if (m_MyMoneyChangeEvent != null)
             {
