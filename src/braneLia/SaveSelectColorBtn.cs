@@ -27,7 +27,7 @@ namespace braneLia
 
         Toggle m_tog;
 
-        bool m_pox = false;//是否已经到过这个颜色
+        bool m_visited = false;//是否已经到过这个颜色
 
         int m_exp;
 
@@ -119,7 +119,7 @@ namespace braneLia
 
 
         /// <summary>
-        /// Reacts only to switching on. Gold entries charge once, guarded by m_pox; if
+        /// Reacts only to switching on. Gold entries charge once, guarded by m_visited; if
         /// IncomeExpenses reports failure, the ad is offered instead. ToggleIsOn runs after either
         /// path.
         /// </summary>
@@ -129,7 +129,7 @@ namespace braneLia
             {
                 if (MyIndex == 5 || MyIndex == 6)
                 {
-                    if (!m_pox)
+                    if (!m_visited)
                     {
                         if (!UIManager.Instance.IncomeExpenses(-m_exp))
                         {
@@ -138,7 +138,7 @@ namespace braneLia
                     }
 
                     m_btn.gameObject.SetActive(false);
-                    m_pox = true;
+                    m_visited = true;
 
                     ToggleIsOn();
                 }
