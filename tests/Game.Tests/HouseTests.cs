@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs H1, H2, H3, H7, H8 from the start: buy house 1 on the menu, click a task point, brush with the
-// pointer until Complete shows, click it. Then the rules they rest on.
+// The house's cleaning tasks, pause and win from the start: buy house 1 on the menu, click a task
+// point, brush with the pointer until Complete shows, click it. Then the rules they rest on.
 public class HouseTests
 {
     // ---- helpers ----
@@ -123,7 +123,6 @@ public class HouseTests
 
     // ---- jobs ----
 
-    // Job H1.
     [Fact]
     public void ScrubTheGroundInTwoStagesThenTheNextPointsShow()
     {
@@ -151,7 +150,6 @@ public class HouseTests
         }
     }
 
-    // Job H2.
     [Fact]
     public void WipeAnItemInFrontOfTheCameraThenPutItBack()
     {
@@ -175,7 +173,7 @@ public class HouseTests
         }
     }
 
-    // Job H3, and the rule that the second stage needs its own brushing.
+    // The second stage needs its own brushing.
     [Fact]
     public void CleanAWindowInTwoStagesEachBrushed()
     {
@@ -200,7 +198,6 @@ public class HouseTests
         }
     }
 
-    // Job H7.
     [Fact]
     public void PauseContinuesExitsAndQuitsToTheMenu()
     {
@@ -236,7 +233,7 @@ public class HouseTests
         }
     }
 
-    // Job H8: a blank house has only the ground; once it is done the win is staged.
+    // A blank house has only the ground; once it is done the win is staged.
     [Fact]
     public void TheLastTaskDoneStagesTheWinThenTheBuyers()
     {

@@ -4,12 +4,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs M2 to M5 and the rules of buying.
+// The menu's pages, debug keys and promotions, and the rules of buying.
 public class MenuTests
 {
     const string Menu = "Normal/PanelMain(Clone)/";
 
-    // Job M2.
     [Fact]
     public void UnlockingAPageTakesItsPriceAndPagesMoveBetweenUnlockedOnes()
     {
@@ -57,7 +56,6 @@ public class MenuTests
         }
     }
 
-    // Job M3.
     [Fact]
     public void BuyingAHouseEntersItAndABoughtOneIsEnteredForFree()
     {
@@ -109,7 +107,6 @@ public class MenuTests
         }
     }
 
-    // Job M4.
     [Fact]
     public void DebugKeysAndTestButtonsChangeTheGoldAndTheSaves()
     {
@@ -144,7 +141,6 @@ public class MenuTests
         }
     }
 
-    // Job M5.
     [Fact]
     public void PromotionButtonsShowTheirIconAndOpenTheirApp()
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs H4 (repair a broken wall), H5 (place furniture), H6 (paid and ad colours), run from the start
+// Repairing a broken wall, placing furniture and the paid and ad colours, run from the start
 // with a furnished House1 prefab, and the rules they rest on.
 public class RepairPlaceTests
 {
@@ -119,7 +119,6 @@ public class RepairPlaceTests
         return read.GetPixels().Count(c => c.r == 1f && c.a == 1f);
     }
 
-    // Job H4.
     [Fact]
     public void BrokenWallIsFilledTrimmedAndPainted()
     {
@@ -177,7 +176,6 @@ public class RepairPlaceTests
         }
     }
 
-    // Job H5.
     [Fact]
     public void FurnitureIsPreviewedBoughtAndPlaced()
     {
@@ -269,7 +267,6 @@ public class RepairPlaceTests
         return t == null ? null : t.name;
     }
 
-    // Job H6.
     [Fact]
     public void PaidAndAdColoursPaintTheWall()
     {

@@ -51,7 +51,6 @@ public class RulesTests
         }
     }
 
-    // Job W7.
     [Fact]
     public void WebViewMessagesParseIntoSchemePathAndArgs()
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs S1-S4 and H9: selling, red envelopes, withdraw, offline gold and the tutorial, from the start.
+// Selling, red envelopes, withdraw, offline gold and the tutorial, from the start.
 public class SellRewardTests
 {
     // Buys the house of slot 1 and scrubs its ground to the end (both stages); then waits the win
@@ -57,7 +57,6 @@ public class SellRewardTests
 
     const string Win = "PanelWin(Clone)/SelectBuyer/";
 
-    // Job S1.
     [Fact]
     public void SellingBooksTheOfferAndTripleReturnsToTheMenu()
     {
@@ -96,7 +95,7 @@ public class SellRewardTests
         }
     }
 
-    // Job S2: the envelope on the menu, then after a win; each closes once its close button shows.
+    // The envelope on the menu, then after a win; each closes once its close button shows.
     [Fact]
     public void EnvelopesPayFromTheirTableAndCloseBackIntoTheFlow()
     {
@@ -125,7 +124,7 @@ public class SellRewardTests
         }
     }
 
-    // Job S3. The withdraw prefab is furnished with a selection mark as each amount's first child.
+    // The withdraw prefab is furnished with a selection mark as each amount's first child.
     [Fact]
     public void WithdrawShowsTheBalanceAndToastsWhenItIsShort()
     {
@@ -166,7 +165,7 @@ public class SellRewardTests
         }
     }
 
-    // Job S4: 10 coins a second, times 1.5 with one unlocked page; take, then triple after the ad.
+    // Offline gold: 10 coins a second, times 1.5 with one unlocked page; take, then triple after the ad.
     [Fact]
     public void OfflineGoldPaysForTheTimeSinceTheLastClaim()
     {
@@ -215,7 +214,7 @@ public class SellRewardTests
         }
     }
 
-    // Job H9: a house with a furniture slot besides the ground leads through all nine steps.
+    // A house with a furniture slot besides the ground leads through all nine steps.
     [Fact]
     public void TheTutorialRunsItsStepsInOrderAndIsKept()
     {
@@ -298,7 +297,8 @@ public class SellRewardTests
     }
 
     // A loss offers protect, which pays the loss back and ends the round (the profit case is in
-    // the S1 test). The spend is raised in the house with the debug key R.
+    // SellingBooksTheOfferAndTripleReturnsToTheMenu). The spend is raised in the house with the
+    // debug key R.
     [Fact]
     public void ALossOffersProtectWhichPaysItBack()
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Settings, feedback and the web-view screens (jobs W1-W6) and the rules they rest on.
+// Settings, feedback and the web-view screens and the rules they rest on.
 public class SettingsWebTests
 {
     const string Agreement = "http://www.studio.example/agree/agreement.html";
@@ -27,7 +27,6 @@ public class SettingsWebTests
         return Player.Log.Count(l => l.Contains(part));
     }
 
-    // Job W1.
     [Fact]
     public void SettingsSwitchSoundKeepTogglesAndOpenPages()
     {
@@ -74,7 +73,6 @@ public class SettingsWebTests
         }
     }
 
-    // Job W2.
     [Fact]
     public void FeedbackSubmitsWithAToastAndCloses()
     {
@@ -88,7 +86,6 @@ public class SettingsWebTests
         }
     }
 
-    // Job W3.
     [Fact]
     public void OpenUrlShowsEachPageAndClosesTheLastOpened()
     {
@@ -115,7 +112,6 @@ public class SettingsWebTests
         }
     }
 
-    // Job W4.
     [Fact]
     public void LocalHtmlLoadsAFileOrTextIntoTheWebViewObject()
     {
@@ -151,7 +147,6 @@ public class SettingsWebTests
         }
     }
 
-    // Job W5.
     [Fact]
     public void CountdownShowsTheWebViewAfterTenSeconds()
     {
@@ -174,7 +169,6 @@ public class SettingsWebTests
         }
     }
 
-    // Job W6.
     [Fact]
     public void NavigatorLoadsTheSceneOfItsIndex()
     {

@@ -3,12 +3,11 @@ using braneLia;
 using UnityEngine;
 using Xunit;
 
-// Jobs M1 and M6, and the rules of the start.
+// The start and its menu, the tips, and the rules of the start.
 public class StartTests
 {
     const string Menu = "Normal/PanelMain(Clone)/";
 
-    // Job M1.
     [Fact]
     public void FirstStartOpensTheMenuAndARestartKeepsTheGold()
     {
@@ -40,7 +39,6 @@ public class StartTests
         }
     }
 
-    // Job M6.
     [Fact]
     public void ATipShowsUnderTipsAndGoesAfterThreeSeconds()
     {
